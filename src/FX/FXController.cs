@@ -85,9 +85,8 @@ namespace xGameEngine.FX
 			
 			for(int i=0;i<m_removeList.Count;i++)
 			{
-				// These actors stay in m_activeFX and are not pushed back to a pool here; only
-				// _RemoveFX does both.
-				m_removeList[i].Stop();
+				// _RemoveFX stops each one, takes it out of m_activeFX and pushes it back to its pool.
+				_RemoveFX(m_removeList[i]);
 			}
 			m_removeList.Clear();
 		}
@@ -182,10 +181,11 @@ namespace xGameEngine.FX
 
 			if( data.BindNodeName == "Dummy_ground" )
 			{
-				// Ground effects are placed on the target (or null when none is given) after
-				// spawning, so the non-null target is required here.
+				// Ground effects are placed on the target after spawning; with no target they stay
+				// at param.loc.
 				trans = _FindPlayPosition(data, param.targetTrans);
-				fx.gameObject.transform.position = trans.position;
+				if(trans != null)
+					fx.gameObject.transform.position = trans.position;
 				fx.gameObject.transform.localRotation = Quaternion.identity;
 			}
 			else
@@ -206,8 +206,9 @@ namespace xGameEngine.FX
 
 			fx.gameObject.transform.localScale = Vector3.one;
 			// Scale and iScale look like fixed-point values sharing a 10000 divisor, e.g. 100 *
-			// 100 * 1.0 / 10000 = 1.0. This line reads targetTrans even for ground effects.
-			float fScale = (data.Scale * param.iScale * param.targetTrans.lossyScale.x / 10000.0f);
+			// 100 * 1.0 / 10000 = 1.0. A ground effect with no target takes no target scale.
+			float fTargetScale = param.targetTrans != null ? param.targetTrans.lossyScale.x : 1f;
+			float fScale = (data.Scale * param.iScale * fTargetScale / 10000.0f);
 			fx.gameObject.SendMessage("SetScale",fScale,SendMessageOptions.DontRequireReceiver);
 
 			Animation[] anims = fx.gameObject.GetComponentsInChildren<Animation>();
@@ -239,8 +240,7 @@ namespace xGameEngine.FX
 
 		public void Dispose ()
 		{
-			// Pools are disposed before the active list, so actors held in both are disposed
-			// twice.
+			// Pools hold only the actors that are not active, so each actor is disposed once.
 			foreach(System.Collections.Generic.KeyValuePair<int ,CachePool<FXActor>> kv in m_dicPool){
 				kv.Value.Dispose();
 			}

@@ -1,0 +1,9 @@
+namespace xGameUtility
+{
+	/// <summary>
+	/// Base of pooled classes, named with the type they are pooled beside; it adds no members.
+	/// </summary>
+	public class TPoolClassDebug<T>
+	{
+	}
+}

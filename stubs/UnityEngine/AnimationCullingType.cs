@@ -1,0 +1,9 @@
+// Stand-in for the engine (UnityEngine), not the engine itself: only the members this project calls.
+namespace UnityEngine
+{
+	public enum AnimationCullingType
+	{
+		AlwaysAnimate,
+		BasedOnRenderers,
+	}
+}

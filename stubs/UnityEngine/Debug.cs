@@ -1,0 +1,16 @@
+// Stand-in for the engine (UnityEngine), not the engine itself: the log goes to the console.
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			System.Console.WriteLine(message);
+		}
+
+		public static void LogError(object message)
+		{
+			System.Console.WriteLine("Error: " + message);
+		}
+	}
+}
