@@ -181,11 +181,10 @@ namespace xGameEngine.FX
 
 			if( data.BindNodeName == "Dummy_ground" )
 			{
-				// Ground effects are placed on the target after spawning; with no target they stay
-				// at param.loc.
+				// Ground effects are placed on the target after spawning; with no target they go to
+				// param.loc, as a pooled actor spawns where it was first made.
 				trans = _FindPlayPosition(data, param.targetTrans);
-				if(trans != null)
-					fx.gameObject.transform.position = trans.position;
+				fx.gameObject.transform.position = trans != null ? trans.position : pos;
 				fx.gameObject.transform.localRotation = Quaternion.identity;
 			}
 			else
