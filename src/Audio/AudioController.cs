@@ -9,7 +9,13 @@ namespace xGameEngine.Audio
 	/// </summary>
 	public class AudioController : TSingleton<AudioController>
 	{
+		#region private fields
+
 		private Dictionary<AudioSource, int> m_playing = new Dictionary<AudioSource, int>();
+
+		#endregion
+
+		#region public Interface
 
 		public void PlayAudio(int iSoundID, AudioSource source)
 		{
@@ -31,5 +37,7 @@ namespace xGameEngine.Audio
 				m_playing.Remove(source);
 			}
 		}
+
+		#endregion
 	}
 }

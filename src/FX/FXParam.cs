@@ -9,6 +9,8 @@ namespace xGameEngine.FX
 	/// </summary>
 	public class FXParam : IClear
 	{
+		#region public fields
+
 		/// <summary>
 		/// Where a ground effect plays when no target is given.
 		/// </summary>
@@ -21,6 +23,10 @@ namespace xGameEngine.FX
 		public int iScale;
 		public float fAnimSpeed;
 		public AudioSource audioSource;
+
+		#endregion
+
+		#region IClear
 
 		public FXParam()
 		{
@@ -36,5 +42,7 @@ namespace xGameEngine.FX
 			fAnimSpeed = 1f;
 			audioSource = null;
 		}
+
+		#endregion
 	}
 }

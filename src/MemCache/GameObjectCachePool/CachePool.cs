@@ -9,8 +9,14 @@ namespace xGameEngine.MemCache.GameObjectCachePool
 	/// </summary>
 	public class CachePool<T> where T : class, IClone<T>, IClear
 	{
+		#region private fields
+
 		private Stack<T> m_items = new Stack<T>();
 		private T m_first = null;
+
+		#endregion
+
+		#region public Interface
 
 		public void Push(T item)
 		{
@@ -41,5 +47,7 @@ namespace xGameEngine.MemCache.GameObjectCachePool
 			m_items.Clear();
 			m_first = null;
 		}
+
+		#endregion
 	}
 }

@@ -9,7 +9,13 @@ namespace xGameEngine.MemCache.GameObjectCachePool
 	/// </summary>
 	public class GameObjectCacheMgr : TSingleton<GameObjectCacheMgr>
 	{
+		#region private fields
+
 		private Dictionary<string, Object> m_cache = new Dictionary<string, Object>();
+
+		#endregion
+
+		#region public Interface
 
 		public Object GetObject(string res, Vector3 position, bool bActive)
 		{
@@ -28,5 +34,7 @@ namespace xGameEngine.MemCache.GameObjectCachePool
 			obj.SetActive(bActive);
 			return obj;
 		}
+
+		#endregion
 	}
 }
