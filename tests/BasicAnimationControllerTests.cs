@@ -72,6 +72,8 @@ namespace xGame.Tests
 		{
 			m_controller.Play("attack");
 			GameObject.RunFrame(0.25f);
+			// Stopping a clip that is not playing leaves the playing clip's events.
+			m_controller.Stop("idle");
 			GameObject.RunFrame(0.5f);
 			GameObject.RunFrame(0.25f);
 			GameObject.RunFrame(0f);

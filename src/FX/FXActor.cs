@@ -104,7 +104,7 @@ namespace xGameEngine.FX
 
 		/// <summary>
 		/// Destroys the spawned object instead of returning it to the GameObject cache; the sound
-		/// is stopped only if an object was still alive.
+		/// is stopped even if the object was already destroyed elsewhere, and only once.
 		/// </summary>
 		public void Stop()
 		{
@@ -112,11 +112,12 @@ namespace xGameEngine.FX
 			if ( m_gameObject != null){
 				GameObject.Destroy(m_gameObject);
 				m_gameObject = null;
+			}
 
-				if( null != m_AudioSource)
-				{
-					AudioController.GetInstance().StopAudioSound(m_AudioSource, m_AudioID);
-				}
+			if( null != m_AudioSource)
+			{
+				AudioController.GetInstance().StopAudioSound(m_AudioSource, m_AudioID);
+				m_AudioSource = null;
 			}
 
 			m_state = EFXState.FX_ACTOR_STATE_STOP;

@@ -95,10 +95,13 @@ public class BasicAnimationController : MonoBehaviour {
 			m_NextAnim = string.Empty;
 		}
 		else if(m_nextState == NextState.ENX_STOP){
-			m_curPlayData = null;
-			m_curState = null;
-			m_curKeyList.Clear();
-			m_fLastKeyPercent = 0f;
+			// Only stopping the current clip (or all clips) ends the tracking of its key events.
+			if(m_NextAnim == string.Empty || m_NextAnim == m_CurAnim){
+				m_curPlayData = null;
+				m_curState = null;
+				m_curKeyList.Clear();
+				m_fLastKeyPercent = 0f;
+			}
 			if(m_NextAnim != string.Empty){
 				m_anim.Stop(m_NextAnim);
 				if(m_NextAnim == m_CurAnim)m_CurAnim = string.Empty;
@@ -284,9 +287,6 @@ public class BasicAnimationController : MonoBehaviour {
 	/// <param name="callBack">Call back.</param>
 	public void UnregisterKeyEvent(string strAnimName ,Action<AnimationKeyInfo> callBack)
 	{
-		if(!this.enabled)
-			return;
-		
 		if(null == callBack || strAnimName == string.Empty){
 			return;
 		}
@@ -344,9 +344,6 @@ public class BasicAnimationController : MonoBehaviour {
 	/// <param name="callBack">Call back.</param>
 	public void UnregisterKeyEndEvent(string strAnimName ,Action<string> callBack)
 	{
-		if(!this.enabled)
-			return;
-		
 		if(null == callBack || strAnimName == string.Empty){
 			return;
 		}
