@@ -88,6 +88,7 @@ namespace xGame.Tests
 			Assert.Null(_Play(9999, m_hero.transform));
 			Assert.Null(m_fx.PlayEffect(1001, null, out playTime));
 			Assert.Null(_Play(1001, null));
+			Assert.Null(_Play(1004, null));
 			Assert.Null(_Play(1006, m_hero.transform));
 			m_fx.FXBaddish = FXData.FXBadd.HIGH;
 			Assert.NotNull(_Play(1006, m_hero.transform));
@@ -137,7 +138,10 @@ namespace xGame.Tests
 			actor.gameObject.SetActive(false);
 			m_fx.Update(0.1f);
 			Assert.Equal(FXActor.EFXState.FX_ACTOR_STATE_STOP, actor.State);
+			// Removing it again does not put it in its pool twice.
+			m_fx.RemoveLoopEffect(actor);
 			Assert.Same(actor, _Play(1005, m_hero.transform));
+			Assert.NotSame(actor, _Play(1005, m_hero.transform));
 		}
 
 		[Fact]

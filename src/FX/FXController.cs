@@ -125,10 +125,10 @@ namespace xGameEngine.FX
 				return null;
 			}
 			
-			if( data.FxType == FXData.EffectType.HUDTEXT)
+			if( data.FxType == FXData.EffectType.HUDTEXT && param.targetTrans != null)
 			{
 				// HUD text effects spawn nothing; the target receives the effect name and the call
-				// returns null.
+				// returns null. With no target the check below refuses them.
 				param.targetTrans.gameObject.SendMessage("OnHUDTextEffect",data.Name,SendMessageOptions.DontRequireReceiver);
 				return null;
 			}

@@ -18,8 +18,13 @@ namespace xGameEngine.MemCache.GameObjectCachePool
 
 		#region public Interface
 
+		/// <summary>
+		/// An item the pool already holds is not pushed again.
+		/// </summary>
 		public void Push(T item)
 		{
+			if(m_items.Contains(item))
+				return;
 			if(null == m_first)
 				m_first = item;
 			item.Clear();
