@@ -16,7 +16,7 @@ namespace xGameEngine.FX
 	/// </summary>
 	public class FXController
 		: TSingleton<FXController>
-		, System.IDisposable
+		, IDisposable
 	{
 
 		#region private fields 
@@ -71,11 +71,11 @@ namespace xGameEngine.FX
 		/// Stopped actors are gathered first and handled afterwards, so m_activeFX is never changed
 		/// while it is being iterated.
 		/// </summary>
-		public void Update(float fElaseTime)
+		public void Update(float fElapseTime)
 		{
 			for(int i=0;i<m_activeFX.Count;i++)
 			{
-				m_activeFX[i].Update(fElaseTime);
+				m_activeFX[i].Update(fElapseTime);
 				
 				if(m_activeFX[i].State == FXActor.EFXState.FX_ACTOR_STATE_STOP)
 				{
@@ -193,7 +193,7 @@ namespace xGameEngine.FX
 				{
 					// Bound effects follow the bone; unbound ones only copy its position once.
 					fx.gameObject.transform.parent = trans;
-					fx.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+					fx.gameObject.transform.localPosition = Vector3.zero;
 					fx.gameObject.transform.localRotation = Quaternion.identity;
 				}
 				else
@@ -240,7 +240,7 @@ namespace xGameEngine.FX
 		public void Dispose ()
 		{
 			// Pools hold only the actors that are not active, so each actor is disposed once.
-			foreach(System.Collections.Generic.KeyValuePair<int ,CachePool<FXActor>> kv in m_dicPool){
+			foreach(KeyValuePair<int ,CachePool<FXActor>> kv in m_dicPool){
 				kv.Value.Dispose();
 			}
 			m_dicPool.Clear();
