@@ -15,7 +15,7 @@ namespace xGameEngine.FX
 	public class FXActor
 		:TPoolClassDebug<FXParam>
 		,IClone<FXActor>
-		,System.IDisposable
+		,IDisposable
 		,IClear
 	{
 
@@ -145,8 +145,7 @@ namespace xGameEngine.FX
 				m_gameObject = GameObjectCacheMgr.GetInstance().GetObject(m_strRes,m_InitPosition,true) as GameObject;
 				if( null != m_gameObject)
 				{
-					FXDelegate fxd = m_gameObject.GetComponent<FXDelegate>();
-					if( null == fxd )
+					if( null == m_gameObject.GetComponent<FXDelegate>() )
 					{
 						// FXDelegate makes the object destroy itself when disabled, which Update
 						// then sees as null.
@@ -174,8 +173,7 @@ namespace xGameEngine.FX
 				m_gameObject = GameObjectCacheMgr.GetInstance().GetObject(m_strRes,m_InitPosition,true) as GameObject;
 				if( null != m_gameObject)
 				{
-					FXDelegate fxd = m_gameObject.GetComponent<FXDelegate>();
-					if( null == fxd )
+					if( null == m_gameObject.GetComponent<FXDelegate>() )
 					{
 						m_gameObject.AddComponent<FXDelegate>();
 					}

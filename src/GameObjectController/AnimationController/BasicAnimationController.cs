@@ -429,9 +429,8 @@ public class BasicAnimationController : MonoBehaviour {
 			// Starting from zero keeps the wrap count in Update relative to this play.
 			m_curState.normalizedTime = 0f;	
 			if(m_curPlayData != null){
-				IList<float> keyList = m_curPlayData.GetAllKeyPercent();
 				m_curKeyList.Clear();
-				m_curKeyList.AddRange(keyList);
+				m_curKeyList.AddRange(m_curPlayData.GetAllKeyPercent());
 				m_fLastKeyPercent = 0f;
 			}else{
 				m_curKeyList.Clear();
@@ -486,7 +485,7 @@ public class BasicAnimationController : MonoBehaviour {
                     return;
                 
                 // Every key info at this percent goes to every handler, in invocation order.
-                System.Collections.IEnumerator ieKey = data.GetKeyInfosByPercent(fKeyPercent);
+                IEnumerator ieKey = data.GetKeyInfosByPercent(fKeyPercent);
    				while (ieKey.MoveNext())
     			{    
                     AnimationKeyInfo info = ieKey.Current as AnimationKeyInfo;
