@@ -204,7 +204,7 @@ namespace xGameEngine.FX
 			}
 
 			fx.gameObject.transform.localScale = Vector3.one;
-			// Scale and iScale look like fixed-point values sharing a 10000 divisor, e.g. 100 *
+			// Scale and iScale are fixed-point values sharing a 10000 divisor, e.g. 100 *
 			// 100 * 1.0 / 10000 = 1.0. A ground effect with no target takes no target scale.
 			float fTargetScale = param.targetTrans != null ? param.targetTrans.lossyScale.x : 1f;
 			float fScale = (data.Scale * param.iScale * fTargetScale / 10000.0f);
